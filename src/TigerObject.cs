@@ -8,33 +8,23 @@ using System.Windows.Forms;
 using System.Data;
 using System.Xml;
 
-using DRAVEVIO.PCM.DataAccessObjectsInterfaces;
 using DRAVEVIO.PCM.ObjectTypes.FI.Tiger.ConPackUtilities;
-using DRAVEVIO.PCM.ObjectTypes.FI.Tiger.ParameterXml;
-using DRAVEVIO.PCM.ParameterProcessors;
 using DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Communication;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS;
-using DRAVEVIO.PCM.PCMInterfaces.Connectivity.ISCLInterface;
 using DRAVEVIO.PCM.PCMInterfaces.Connectivity.MemoryHandling;
 using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer;
-using DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.ParameterTypeData;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.PST;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.CRW;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM;
 using DRAVEVIO.PCM.PCMInterfaces.Tools.DRInterfaces;
 using DRAVEVIO.PCM.PCMConfigurationWizard;
-using DRAVEVIO.PCM.PCMConfigurationWizard.RuleInterface;
 using DRAVEVIO.PCM.ObjectTypes;
 using DRAVEVIO.PCM.ObjectTypes.FI.Tiger;
 
-using DRAVEVIO.PCM.Utility.Exceptions;
 using DRAVEVIO.PCM.Utility.Logging;
 
-using DRAVEVIO.PCM.PCMInterfaces.Tools.ICMInterfaces;
-using DRAVEVIO.PCM.ObjectTypes.FI.Tiger.ICM.ShowLog;
-using DRAVEVIO.PCM.ObjectTypes.FI.Tiger.ICM;
 
 using DRAVEVIO.PCM.PCMInterfaces.Tools.SMTInterfaces;
 
@@ -42,7 +32,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
 {
     public partial class TigerObject : GlobalizedObject, DRAVEVIO.PCM.ObjectTypes.FI.Tiger.IPropertyDescriptorBroker, DRAVEVIO.PCM.PCMInterfaces.IPCMObjectType_v3, DRAVEVIO.PCM.PCMInterfaces.Tools.PST.IPCMParameterDispatcherBrokerWithIedNso, DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.IPCMParameterTypeDataBroker, DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.IPCMParameterTypeDataInterfaceVersionBroker, DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces.IPCMSignalMonitoringDispatcherBroker, DRAVEVIO.PCM.PCMInterfaces.Tools.DRInterfaces.IPCMDRDispatcherBroker, DRAVEVIO.PCM.PCMConfigurationWizard.IPCMConfigurationWizardBroker, DRAVEVIO.PCM.ObjectTypes.IPCMParameterForCommunicationBroker, DRAVEVIO.PCM.ObjectTypes.IPCMLanguageMappingBroker, DRAVEVIO.PCM.PCMInterfaces.Tools.PST.IPCMParameterDispatcherInterfaceVersionBroker, DRAVEVIO.PCM.Tools.ACTInterfaces.IPCMACTDispatcherBroker, DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS.IPCMCDSDispatcherBroker, DRAVEVIO.PCM.PCMInterfaces.Connectivity.CDS.IPCMCDSTypeDataBroker, DRAVEVIO.PCM.PCMInterfaces.Communication.IPCMCommunicationMode_v2, DRAVEVIO.PCM.Tools.LCT.ILCTDispatcherBroker, DRAVEVIO.PCM.PCMInterfaces.CMTInterfaces.ICMTBrokers, DRAVEVIO.PCM.PCMInterfaces.Connectivity.ISCLDispatcherBroker, DRAVEVIO.PCM.PCMInterfaces.Connectivity.ISCLTypeDataBroker, DRAVEVIO.PCM.PCMInterfaces.Tools.CRW.IPCMTransactionDispatcherBroker, DRAVEVIO.PCM.PCMInterfaces.Tools.IEDUM.IIEDUMDispatcherBroker, DRAVEVIO.PCM.PCMInterfaces.IPCMProjectHooks, DRAVEVIO.PCM.Tools.ICMInterfaces.ICMBroker, DRAVEVIO.PCM.PCMInterfaces.Tools.IPCMDocumentViewer, DRAVEVIO.PCM.ObjectTypes.IPCMGetLanguageMappedParameterDataBroker, DRAVEVIO.PCM.ObjectTypes.IPCMMenuForCommunicationBroker, DRAVEVIO.PCM.PCMInterfaces.IPCMLocalization_v3, DRAVEVIO.PCM.PCMInterfaces.Tools.SMTInterfaces.SMTCapability.IPCMSMTCapabilityBroker, DRAVEVIO.PCM.PCMInterfaces.Connectivity.MemoryHandling.IPCMPaDSMemoryHandling, DRAVEVIO.PCM.PCMInterfaces.Tools.MonitoringInterfaces.IPCMEventListDispatcherBroker, PCMInterfaces.Tools.GDEInterfaces.GDECapability.IPCMGDECapabilityBroker, DRAVEVIO.PCM.PCMInterfaces.Connectivity.MemoryHandling.IPCMCDSMemoryHandling
     {
-        private String CreateLDToolFile(String fileLocation, DRAVEVIO.PCM.PCMInterfaces.IPCMNavigatorStructureObject iednso)
+        public String CreateLDToolFile(String fileLocation, DRAVEVIO.PCM.PCMInterfaces.IPCMNavigatorStructureObject iednso)
         {
             List<DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.IEditedParameter> parameters = new List<DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.IEditedParameter>();
             XmlDocument doc = new XmlDocument();
