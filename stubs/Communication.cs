@@ -27,12 +27,13 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Communication
 
     public class CommunicationServerStandIn : IPCMCommunicationServer
     {
+        private readonly IDictionary<string, object> _dataAttributes;
+
         public CommunicationServerStandIn(IDictionary<string, object> dataAttributes)
         {
-            DataAttributes = dataAttributes;
+            _dataAttributes = dataAttributes;
         }
 
-        public IDictionary<string, object> DataAttributes { get; private set; }
         public bool SessionOpen { get; private set; }
 
         public void OpenSession(IPCMNavigatorStructureObject iedNso)
@@ -45,7 +46,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Communication
         {
             ThrowIfNoSession();
             object value;
-            if (!DataAttributes.TryGetValue(name, out value))
+            if (!_dataAttributes.TryGetValue(name, out value))
                 throw new InvalidOperationException("The IED refused the reference " + name + ".");
             return value;
         }
@@ -53,7 +54,7 @@ namespace DRAVEVIO.PCM.PCMInterfaces.Communication
         public void WriteValue(IPCMNavigatorStructureObject iedNso, string name, object value, int timeout)
         {
             ThrowIfNoSession();
-            DataAttributes[name] = value;
+            _dataAttributes[name] = value;
         }
 
         public void CloseSession(IPCMNavigatorStructureObject iedNso)
