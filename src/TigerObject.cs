@@ -307,8 +307,9 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             catch (System.Exception exp)
             {
                 new PCMToolMessage("Failed to get number of fault records! " + exp.Message + " " + exp.StackTrace, Category.Error);
-                // The error is logged and then rethrown, so the caller sees the original
-                // exception.
+                // The error is logged, the session is ended and the exception is rethrown, so
+                // the caller sees the original exception.
+                ch.EndSession();
                 throw;
             }
             #endregion
@@ -374,7 +375,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             // never runs, and the saved file has an empty FaultRecords element.
             for (int x = 1; x < numberOfFaultRecords + 1; x++)
             {
-                if (orderCodeFirstSection.Equals("T") && orderCodeLastSubSection.Equals("D") || orderCodeLastSubSection.Equals("E"))
+                if (orderCodeFirstSection.Equals("T") && (orderCodeLastSubSection.Equals("D") || orderCodeLastSubSection.Equals("E")))
                 {
                     try
                     {

@@ -170,6 +170,19 @@ public class LDToolExportTests : IDisposable
     }
 
     [Fact]
+    public void OrderCodeEndingInEWithoutTReadsEachInstance()
+    {
+        AddRecords(2);
+
+        Assert.Equal(_saved, Export("HBAAAAAAAAAAAAAAAE"));
+
+        XmlNodeList records = SavedFaultRecords();
+        Assert.Equal(2, records.Count);
+        AssertRecord(records[1], 2);
+        Assert.False(_ied.ContainsKey("LD0.FLTMSTA1.SelRow.Oper.ctlVal"));
+    }
+
+    [Fact]
     public void TimeStampThatDoesNotParseIsReplacedByThePlaceholder()
     {
         AddRecords(2);
