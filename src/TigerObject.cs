@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Resources;
 using System.IO;
 using System.Text;
@@ -34,12 +33,8 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
     {
         public String CreateLDToolFile(String fileLocation, DRAVEVIO.PCM.PCMInterfaces.IPCMNavigatorStructureObject iednso)
         {
-            List<DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.IEditedParameter> parameters = new List<DRAVEVIO.PCM.PCMInterfaces.Data.ParameterDataServer.IEditedParameter>();
             XmlDocument doc = new XmlDocument();
             XmlNodeList writetoNodes = null;
-            NumberFormatInfo numInfo = new NumberFormatInfo();
-            numInfo.NumberDecimalSeparator = ".";
-            numInfo.NumberGroupSeparator = ",";
 
             // OrderCode must be at least 18 characters long, or Substring throws before anything
             // is read; character 18 and character 3 together select which fault-record path is
@@ -76,8 +71,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                            case "HighOperateValue":
                                // The true argument is passed to every GetEditedParameter call in
                                // this method. The value is written with its own ToString, so the
-                               // number format follows the value's type and the current culture,
-                               // not numInfo.
+                               // number format follows the value's type and the current culture.
                                child.InnerXml = paDS.GetEditedParameter(iednso, "LD0.TR2PDIF1.HiSet.setVal_SG_1", true).GetValue().ToString();
                                break;
                            case "LowOperateValue":
@@ -314,7 +308,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
             }
             #endregion
             
-            XmlNode tempFaultRecord = null;
             // Both branches above already leave numberOfFaultRecords no greater than
             // maxNumberOfFaultRecords. This check repeats that rule for any later path.
             if (numberOfFaultRecords > maxNumberOfFaultRecords)
@@ -337,7 +330,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 PCMParameterDescription[] enableparas = ch.ReadParameter(iednso, enablelist, 5);
                 if (enableparas[0].Value.ToString() != "1")
                 {
-                    bool res = ch.WriteParameter(iednso, setlist, 5);
+                    ch.WriteParameter(iednso, setlist, 5);
                 }
 
                 setlist.Clear();
@@ -384,7 +377,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                         PCMParameterDescription para = new PCMParameterDescription("LD0.FLTMSTA" + 1 + ".SelRow.Oper.ctlVal", x.ToString());
                         List<PCMParameterDescription> setting = new List<PCMParameterDescription>();
                         setting.Add(para);
-                        bool result = ch.WriteParameter(iednso, setting, 5);
+                        ch.WriteParameter(iednso, setting, 5);
                         setting.Clear();
                     }
                     catch (System.Exception exp)
@@ -441,7 +434,6 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 progressValueOffset = progressValueOffset * x + 40;
                 this.RE_615Object_OnProgressMessage(this, resourceManager.GetString("GettingFaultRecord_message") + " " + x, progressValueOffset);
 
-                tempFaultRecord = null;
                 // Children are filled by name, not by position. Each phase element takes its four
                 // values from a fixed range of paras: PhaseA uses 1 to 4, PhaseB 5 to 8, and
                 // PhaseC 9 to 12.
@@ -556,8 +548,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 }
                 // The clone is taken after filling, so each appended record is a snapshot of this
                 // pass's values. mainRecordNode is filled again on the next pass.
-                tempFaultRecord = mainRecordNode.Clone();
-                records.AppendChild(tempFaultRecord);
+                records.AppendChild(mainRecordNode.Clone());
 
             }
             // Writetoo selected setting group
@@ -568,7 +559,7 @@ namespace DRAVEVIO.PCM.ObjectTypes.FI
                 PCMParameterDescription writeChanges = new PCMParameterDescription("LD0.LLN0.SGCB.CnfEdit", 0);
                 List<PCMParameterDescription> chSetting = new List<PCMParameterDescription>();
                 chSetting.Add(writeChanges);
-                bool result = ch.WriteParameter(iednso, chSetting, 5);
+                ch.WriteParameter(iednso, chSetting, 5);
                 chSetting.Clear();
 
             }
